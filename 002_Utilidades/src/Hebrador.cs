@@ -96,16 +96,14 @@ namespace Utilidades
 			}
 			
 			/// <summary>
-			/// Same single pass as in HebradorParam: the first thread marks the end, and only
-			/// threads in the listed states are kept.
+			/// Same single pass as in HebradorParam: only threads in the listed states are kept.
 			/// </summary>
 			public void Actualizar()
 			{
 				if(hilos.Count>0)
 				{
-					Thread n = hilos.Dequeue();
-					hilos.Enqueue(n);
-					while(hilos.Peek().ManagedThreadId!=n.ManagedThreadId)
+					int total = hilos.Count;
+					while(total-- > 0)
 					{
 						Thread m = hilos.Dequeue();
 						switch(m.ThreadState)

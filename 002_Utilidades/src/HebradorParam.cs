@@ -109,33 +109,28 @@ namespace Utilidades
 				hilo.Esperar();
 			}
 			
-			/// <summary>
-			/// Despite the name, this keeps the unstarted entries and drops the ones already
-			/// started.
-			/// </summary>
 			public void BorrarNoIniciados()
 			{
 				int total = hilos.Count;
 				for(int i = 0; i < total; i++)
 				{
 					HiloParam h = hilos.Dequeue();
-					if(!h.Iniciado)
+					if(h.Iniciado)
 						hilos.Enqueue(h);
 				}
 			}
 			
 			/// <summary>
-			/// Makes one pass around the queue, using the first entry as a marker, and drops
-			/// threads in states other than those listed. Combined states such as Background plus
-			/// WaitSleepJoin match no case and are also dropped.
+			/// Makes one pass around the queue and drops threads in states other than those listed.
+			/// Combined states such as Background plus WaitSleepJoin match no case and are also
+			/// dropped.
 			/// </summary>
 			public void Actualizar()
 			{
 				if(hilos.Count>0)
 				{
-					HiloParam n = hilos.Dequeue();
-					hilos.Enqueue(n);
-					while(hilos.Peek().Id!=n.Id)
+					int total = hilos.Count;
+					while(total-- > 0)
 					{
 						HiloParam m = hilos.Dequeue();
 						switch(m.Hilo.ThreadState)
