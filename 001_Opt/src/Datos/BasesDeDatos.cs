@@ -1,0 +1,7 @@
+namespace Datos
+{
+    public enum BasesDeDatos
+    {
+        Access
+    }
+}
