@@ -1,6 +1,7 @@
 // Stand-in for the Windows service manager, which Mono on Linux doesn't implement: the machine's
 // services are the lines of scm.txt in the working directory, "name;display name;status", the
-// status a ServiceControllerStatus name. Stop and Start rewrite the status in that file.
+// status a ServiceControllerStatus name. Stop and Start rewrite the status in that file. As on
+// Windows, Status keeps the state read when the controller was listed until Refresh.
 namespace System.ServiceProcess
 {
     using System;
@@ -14,6 +15,7 @@ namespace System.ServiceProcess
 
         private String serviceName;
         private String displayName;
+        private ServiceControllerStatus status;
 
         public String ServiceName
         {
@@ -35,10 +37,7 @@ namespace System.ServiceProcess
         {
             get
             {
-                foreach(String[] campos in Leer())
-                    if(campos[0] == serviceName)
-                        return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), campos[2]);
-                throw new InvalidOperationException("El servicio " + serviceName + " no existe.");
+                return status;
             }
         }
 
@@ -54,6 +53,12 @@ namespace System.ServiceProcess
         {
             this.serviceName = serviceName;
             this.displayName = displayName;
+            Refresh();
+        }
+
+        public void Refresh()
+        {
+            status = Actual();
         }
 
         public static ServiceController[] GetServices()
@@ -66,7 +71,7 @@ namespace System.ServiceProcess
 
         public void Stop()
         {
-            ServiceControllerStatus estado = Status;
+            ServiceControllerStatus estado = Actual();
             if(estado != ServiceControllerStatus.Running && estado != ServiceControllerStatus.Paused)
                 throw new InvalidOperationException("No se puede detener " + serviceName + " en estado " + estado + ".");
             Escribir(ServiceControllerStatus.Stopped);
@@ -74,7 +79,7 @@ namespace System.ServiceProcess
 
         public void Start()
         {
-            ServiceControllerStatus estado = Status;
+            ServiceControllerStatus estado = Actual();
             if(estado != ServiceControllerStatus.Stopped)
                 throw new InvalidOperationException("No se puede iniciar " + serviceName + " en estado " + estado + ".");
             Escribir(ServiceControllerStatus.Running);
@@ -82,8 +87,16 @@ namespace System.ServiceProcess
 
         public void WaitForStatus(ServiceControllerStatus estado)
         {
-            while(Status != estado)
+            for(Refresh(); Status != estado; Refresh())
                 Thread.Sleep(100);
+        }
+
+        private ServiceControllerStatus Actual()
+        {
+            foreach(String[] campos in Leer())
+                if(campos[0] == serviceName)
+                    return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), campos[2]);
+            throw new InvalidOperationException("El servicio " + serviceName + " no existe.");
         }
 
         private static List<String[]> Leer()

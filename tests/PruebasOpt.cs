@@ -63,6 +63,7 @@ namespace Pruebas
             o.Dispose();
 
             o = new Optimizador();
+            o.Optimizar(true);
             Assert.Equal(2, o.ServiciosOptimizados);
             o.Restaurar();
             Assert.Equal("S1;Uno;R s2;Dos;R s3;Tres;R s4;Cuatro;R s5;Cinco;S", Estados());
@@ -91,6 +92,16 @@ namespace Pruebas
             o = new Optimizador();
             Assert.Equal(new[] { "s2" }, o.Detenidos.ToArray());
             o.Dispose();
+        }
+
+        [Fact]
+        public void ServicioDaSuNombreMostradoYSuEstadoActual()
+        {
+            var s = new Servicio("s5");
+            Assert.Equal("cinco", s.ToString());
+            Assert.True(s.Detenido);
+            s.Iniciar();
+            Assert.True(s.Iniciado);
         }
 
         [Fact]

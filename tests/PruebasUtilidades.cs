@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Utilidades;
 using Xunit;
 
@@ -34,11 +35,11 @@ namespace Pruebas
 		public void HashificadorCalculaGuardaYLeeHashes()
 		{
 			String archivo = Path.GetTempFileName();
-			File.WriteAllText(archivo, "hola mundo");
+			File.WriteAllText(archivo, "hola, año");
 			Assert.Equal("900150983CD24FB0D6963F7D28E17F72", Hashificador.GetMd5HashCadena("abc"));
-			Assert.Equal(Hashificador.GetMd5HashCadena("hola mundo"), Hashificador.GetMd5Hash(archivo));
-			Assert.Equal(Hashificador.GetSha1HashCadena("hola mundo"), Hashificador.GetSha1Hash(archivo));
-			Assert.Equal(Hashificador.GetSha256HashCadena("hola mundo"), Hashificador.GetSha256Hash(archivo));
+			Assert.Equal(Hashificador.GetMd5HashCadena("hola, año"), Hashificador.GetMd5Hash(archivo));
+			Assert.Equal(Hashificador.GetSha1HashCadena("hola, año"), Hashificador.GetSha1Hash(archivo));
+			Assert.Equal(Hashificador.GetSha256HashCadena("hola, año"), Hashificador.GetSha256Hash(archivo));
 
 			Hashificador.GenerarYGuardarMd5(archivo);
 			Assert.Equal(Hashificador.GetMd5Hash(archivo), Hashificador.LoadMd5(archivo + ".hash"));
@@ -90,6 +91,12 @@ namespace Pruebas
 			hebrador.Esperar();
 			Assert.Equal(new int[] { 10, 11 }, resultados);
 			Assert.Equal(0, hebrador.Hilos);
+
+			// A background thread is started and waited for like any other.
+			HiloParam fondo = new HiloParam(new Thread(delegate() { resultados[0] = 1; }) { IsBackground = true });
+			fondo.Iniciar();
+			fondo.Esperar();
+			Assert.Equal(1, resultados[0]);
 		}
 
 		[Fact]
@@ -102,6 +109,13 @@ namespace Pruebas
 			Assert.Equal(1, hebrador.Hilos);
 			hebrador.Esperar(iniciado);
 			Assert.Equal(0, hebrador.Hilos);
+
+			// Esperar returns while a thread is still unstarted, and keeps it.
+			hebrador.Crear(delegate { }, ThreadPriority.Normal, true);
+			hebrador.Crear(delegate { }, ThreadPriority.Normal, false);
+			Assert.True(Task.Run(() => hebrador.Esperar()).Wait(5000));
+			Assert.Equal(1, hebrador.Hilos);
+			hebrador.BorrarNoIniciados();
 
 			ManualResetEvent seguir = new ManualResetEvent(false);
 			hebrador.Crear(delegate { }, ThreadPriority.Normal, true).Esperar();
@@ -120,6 +134,10 @@ namespace Pruebas
 			String[] salida = Sistema.EjecutarYEsperar("sh", "-c \"echo salida; echo error >&2\"");
 			Assert.Equal("salida\n", salida[0]);
 			Assert.Equal("error\n", salida[1]);
+
+			// A child that reads its input gets the end of it and ends.
+			Assert.True(Task.Run(() => Sistema.EjecutarYEsperar("cat", "")).Wait(5000));
+			Assert.True(Task.Run(() => Sistema.EjecutarYEsperar("cat")).Wait(5000));
 		}
 	}
 }

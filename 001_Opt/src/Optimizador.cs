@@ -260,9 +260,6 @@ namespace Opt
             var errores = new StringBuilder();
             List<Servicio> procesos = ObtenerProcesos(seguridad, red);
 
-            // Clearing first means a second Optimizar forgets services stopped by an earlier run.
-            Detenidos.Clear();
-
             foreach(Servicio proc in procesos)
             {
                 try
@@ -271,8 +268,10 @@ namespace Opt
                     {
                         proc.Detener();
                         // Only services that were running and stopped without error are recorded,
-                        // so Restaurar restarts nothing the user had already stopped.
-                        Detenidos.Add(proc.Nombre);
+                        // so Restaurar restarts nothing the user had already stopped; a name kept
+                        // from an earlier run is not added twice.
+                        if(!Detenidos.Contains(proc.Nombre))
+                            Detenidos.Add(proc.Nombre);
                     }
                 }
                 catch(Exception e)

@@ -49,6 +49,8 @@ namespace Opt
         {
             get
             {
+                if(s != null)
+                    s.Refresh();
                 return s != null && !s.Status.Equals(ServiceControllerStatus.Stopped);
             }
         }
@@ -57,18 +59,19 @@ namespace Opt
         {
             get
             {
+                if(s != null)
+                    s.Refresh();
                 return s != null && s.Status.Equals(ServiceControllerStatus.Stopped);
             }
         }
 
         /// <summary>
-        /// NombreMostrado is set after Nombre, so this overwrites the display name found during
-        /// lookup with an empty string.
+        /// The display name is the one found during lookup, empty when nothing matches.
         /// </summary>
         public Servicio(string nombre)
         {
-            Nombre = nombre;
             NombreMostrado = "";
+            Nombre = nombre;
         }
 
         public Servicio(string nombre, string nombreMostrado)

@@ -37,12 +37,12 @@ namespace Utilidades
 			}
 			
 			/// <summary>
-			/// The offset comes from the raw Texto but is applied to the substituted text, so
-			/// replacements before the first space shift the cut.
+			/// Substituted text after its first space.
 			/// </summary>
 			public String GetArgs() 
 			{
-				return ToString().Substring(Texto.IndexOf(" ") + 1);
+				String s = ToString();
+				return s.Substring(s.IndexOf(" ") + 1);
 			}
 			
 			/// <summary>

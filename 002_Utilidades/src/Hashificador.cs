@@ -77,14 +77,13 @@ namespace Utilidades
 		}
 
 		/// <summary>
-		/// Text is encoded as ASCII before hashing, so every non-ASCII character becomes '?' and
-		/// different accented strings can share a hash.
+		/// Text is encoded as UTF-8 before hashing, so it hashes like a UTF-8 file with that text.
 		/// </summary>
 		private static string getHashCadena(string cadena, HashAlgorithm hash)
 		{
 			try
 			{
-				byte[] hashValue = hash.ComputeHash(Encoding.ASCII.GetBytes(cadena));
+				byte[] hashValue = hash.ComputeHash(Encoding.UTF8.GetBytes(cadena));
 				StringBuilder sb = new StringBuilder();
 				foreach (byte bt in hashValue)
 				{
@@ -168,9 +167,11 @@ namespace Utilidades
 					memoryStream.Position = 0;
 					using (var gZipStream = new GZipStream(memoryStream, CompressionMode.Decompress))
 					{
-						// A single Read call is relied on to fill the whole buffer; any bytes it
-						// does not fill stay zero in the returned text.
-						gZipStream.Read(buffer, 0, buffer.Length);
+						// Read may return fewer bytes than asked, so it is called until the buffer is
+						// full.
+						int leidos = 0, n;
+						while(leidos < buffer.Length && (n = gZipStream.Read(buffer, leidos, buffer.Length - leidos)) > 0)
+							leidos += n;
 					}
 					return Encoding.UTF8.GetString(buffer);
 				}

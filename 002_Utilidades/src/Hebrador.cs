@@ -63,13 +63,18 @@ namespace Utilidades
 			}
 			
 			/// <summary>
-			/// Joins and removes every thread in queue order; joining an unstarted thread throws.
+			/// Joins and removes the started threads in queue order; unstarted threads are put back.
 			/// </summary>
 			public void Esperar()
 			{
-				while(hilos.Count>0)
+				int total = hilos.Count;
+				while(total-- > 0)
 				{
-					hilos.Dequeue().Join();
+					Thread h = hilos.Dequeue();
+					if((h.ThreadState & ThreadState.Unstarted) == 0)
+						h.Join();
+					else
+						hilos.Enqueue(h);
 				}
 			}
 			
@@ -106,7 +111,7 @@ namespace Utilidades
 					while(total-- > 0)
 					{
 						Thread m = hilos.Dequeue();
-						switch(m.ThreadState)
+						switch(m.ThreadState & ~ThreadState.Background)
 						{
 							case(ThreadState.Running):
 							case(ThreadState.Background):

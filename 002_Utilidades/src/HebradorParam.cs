@@ -72,12 +72,12 @@ namespace Utilidades
 			}
 			
 			/// <summary>
-			/// Empties the queue. Unstarted threads are put back and rechecked, so this loops until
-			/// someone else starts them.
+			/// Waits for and removes the started threads in one pass; unstarted threads are put back.
 			/// </summary>
 			public void Esperar()
 			{
-				while(hilos.Count > 0)
+				int total = hilos.Count;
+				while(total-- > 0)
 				{
 					HiloParam h = hilos.Dequeue();
 					if(h.Iniciado)
@@ -121,9 +121,8 @@ namespace Utilidades
 			}
 			
 			/// <summary>
-			/// Makes one pass around the queue and drops threads in states other than those listed.
-			/// Combined states such as Background plus WaitSleepJoin match no case and are also
-			/// dropped.
+			/// Makes one pass around the queue and drops threads in states other than those listed,
+			/// whether or not they run in the background.
 			/// </summary>
 			public void Actualizar()
 			{
@@ -133,7 +132,7 @@ namespace Utilidades
 					while(total-- > 0)
 					{
 						HiloParam m = hilos.Dequeue();
-						switch(m.Hilo.ThreadState)
+						switch(m.Hilo.ThreadState & ~ThreadState.Background)
 						{
 							case(ThreadState.Running):
 							case(ThreadState.Background):

@@ -22,13 +22,13 @@ namespace Utilidades
 			}
 			
 			/// <summary>
-			/// True for any state other than Unstarted, including threads that have already
+			/// True once the thread has been started, including threads that have already
 			/// finished.
 			/// </summary>
 			public bool Iniciado
 			{
 				get {
-					return Hilo.ThreadState != ThreadState.Unstarted;
+					return (Hilo.ThreadState & ThreadState.Unstarted) == 0;
 				}
 			}
 		#endregion

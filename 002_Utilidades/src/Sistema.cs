@@ -57,6 +57,7 @@ namespace Utilidades
 						Ejecutable.RedirectStandardError = true;
 					Ejecutable.UseShellExecute = false;
 					Ejecutador.Start();
+					Ejecutador.StandardInput.Close();
 					var error = Ejecutador.StandardError.ReadToEndAsync();
 					string salida = Ejecutador.StandardOutput.ReadToEnd();
 					// Waits only after both streams have been drained; waiting first could hang if
@@ -78,6 +79,7 @@ namespace Utilidades
 						Ejecutable.RedirectStandardError = true;
 					Ejecutable.UseShellExecute = false;
 					Ejecutador.Start();
+					Ejecutador.StandardInput.Close();
 					var error = Ejecutador.StandardError.ReadToEndAsync();
 					string salida = Ejecutador.StandardOutput.ReadToEnd();
 					Ejecutador.WaitForExit();
