@@ -49,11 +49,11 @@ namespace System.ServiceProcess
             }
         }
 
-        private ServiceController(String serviceName, String displayName)
+        private ServiceController(String[] campos)
         {
-            this.serviceName = serviceName;
-            this.displayName = displayName;
-            Refresh();
+            serviceName = campos[0];
+            displayName = campos[1];
+            status = Estado(campos);
         }
 
         public void Refresh()
@@ -65,7 +65,7 @@ namespace System.ServiceProcess
         {
             var servicios = new List<ServiceController>();
             foreach(String[] campos in Leer())
-                servicios.Add(new ServiceController(campos[0], campos[1]));
+                servicios.Add(new ServiceController(campos));
             return servicios.ToArray();
         }
 
@@ -95,8 +95,13 @@ namespace System.ServiceProcess
         {
             foreach(String[] campos in Leer())
                 if(campos[0] == serviceName)
-                    return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), campos[2]);
+                    return Estado(campos);
             throw new InvalidOperationException("El servicio " + serviceName + " no existe.");
+        }
+
+        private static ServiceControllerStatus Estado(String[] campos)
+        {
+            return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), campos[2]);
         }
 
         private static List<String[]> Leer()
