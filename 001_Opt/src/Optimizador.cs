@@ -21,7 +21,7 @@ namespace Opt
         /// </summary>
         private const String detenidosFile = "servicios.est";
         private const String finalizarFile = "finalizar.opc";
-        private const String iniciarFile = "ejecutar.opc";
+        private const String ejecutarFile = "ejecutar.opc";
 
         private List<String> detenidos;
         private String finalizar = "";
@@ -148,10 +148,10 @@ namespace Opt
             {
                 // A missing or unreadable file falls back to writing the current (empty) option
                 // strings, creating both files.
-                Ejecutar = Serializacion.Deserializar(iniciarFile).ToString();
+                Ejecutar = Serializacion.Deserializar(ejecutarFile).ToString();
                 Finalizar = Serializacion.Deserializar(finalizarFile).ToString();
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 GuardarOpciones();
             }
@@ -161,7 +161,7 @@ namespace Opt
         {
             try
             {
-                Serializacion.Serializar(iniciarFile, Ejecutar);
+                Serializacion.Serializar(ejecutarFile, Ejecutar);
                 Serializacion.Serializar(finalizarFile, Finalizar);
             }
             catch(Exception)
@@ -184,7 +184,7 @@ namespace Opt
                 else
                     Detenidos = new List<String>();
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 // A corrupt file is discarded rather than retried on every start.
                 Detenidos = new List<String>();
@@ -205,7 +205,7 @@ namespace Opt
                     if(Archivos.Existe(detenidosFile))
                         Archivos.Borrar(detenidosFile);
             }
-            catch(Exception e)
+            catch(Exception)
             {
             }
         }
@@ -276,10 +276,9 @@ namespace Opt
                 }
                 catch(Exception e)
                 {
-                    String mensaje = e.Message;
                     errores.Append(proc.Nombre);
                     errores.Append(": ");
-                    errores.AppendLine(mensaje);
+                    errores.AppendLine(e.Message);
                 }
             }
 
@@ -379,7 +378,7 @@ namespace Opt
                     p.StartInfo = psi;
                     procesos.Add(p);
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
                 }
             }
@@ -399,7 +398,7 @@ namespace Opt
                     if(ps.Length > 0)
                         ps[0].Kill();
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
                 }
             }
@@ -414,7 +413,7 @@ namespace Opt
                 {
                     proceso.Start();
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
                 }
             }
