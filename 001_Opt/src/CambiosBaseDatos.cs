@@ -15,7 +15,7 @@ namespace Opt
             {
                 return cambios;
             }
-            protected set
+            private set
             {
                 cambios = value;
             }

@@ -14,7 +14,7 @@ namespace Opt {
             {
                 return cambios;
             }
-            protected set
+            private set
             {
                 cambios = value;
             }
@@ -46,8 +46,7 @@ namespace Opt {
                 foreach(Object linea in lineas)
                 {
                     temp.Append("* ");
-                    String valor = linea.ToString();
-                    temp.AppendLine(ProcesarLinea(valor));
+                    temp.AppendLine(ProcesarLinea(linea.ToString()));
                 }
                 temp.AppendLine();
             }
