@@ -41,7 +41,6 @@ namespace Utilidades
 			try
 			{
 				f = new FileStream(archivo, FileMode.Open, FileAccess.Read, FileShare.Read);
-				long pos = f.Position;
 				f.Seek(0, SeekOrigin.Begin);
 				byte[] hashValue = hash.ComputeHash(f);
 				StringBuilder sb = new StringBuilder();
@@ -52,11 +51,10 @@ namespace Utilidades
 				f.Close();
 				return sb.ToString();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			  if (f != null)
 			    f.Close();
-			  String p = ex.Message;
 				return "";
 			}
 		}
@@ -91,9 +89,8 @@ namespace Utilidades
 				}
 				return sb.ToString();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-			  String p = ex.Message;
 				return "";
 			}
 		}
@@ -140,7 +137,6 @@ namespace Utilidades
 					zipStream.Write(raw, 0, raw.Length);
 				}
 				compressedStream.Position = 0;
-				var compressed = new MemoryStream();
 				var b = new byte[compressedStream.Length];
 				compressedStream.Read(b, 0, b.Length);
 				var gzBuffer = new byte[b.Length + 4];
